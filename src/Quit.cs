@@ -3,11 +3,11 @@ using InControl;
 
 public class Quit : MonoBehaviour {
 	/// <summary>
-	/// Both keys quit at once, with no confirmation.
+	/// Escape quits at once, with no confirmation.
 	/// </summary>
 	void Update() {
-		// Check for escape OR Q
-		if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Q)) {
+		// Check for escape
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			Application.Quit();
 		}
 	}
