@@ -31,9 +31,11 @@ public static class Program {
 			Print(ref score, game.m_score.m_text);
 			Print(ref lives, game.m_lives.m_livesText);
 			Print(ref popup, game.m_popup.m_text);
-			if (button != game.m_popup.m_button.activeInHierarchy && (button = !button)) {
+			bool shown = game.m_popup.m_button.activeInHierarchy;
+			if (shown && !button) {
 				Console.WriteLine("[the popup's button shows]");
 			}
+			button = shown;
 		}
 		if (Engine.quit) {
 			Console.WriteLine("[quit]");

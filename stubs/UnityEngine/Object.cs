@@ -55,9 +55,6 @@ namespace UnityEngine {
 			if (o is GameObject go && go) {
 				go.Kill();
 			}
-			else if ((object)o != null) {
-				o.m_destroyed = true;
-			}
 		}
 
 		public static void DontDestroyOnLoad(Object o) {
