@@ -7,16 +7,16 @@ public static class InputUtils {
 	/// </summary>
 	public static void GetStickXY(InputDevice device, out float x, out float y) {
 		// Support both keyboards and WASD controllers
-		InputControl menuX = device.GetControl(InputControlType.LeftStickX);
-		InputControl menuY = device.GetControl(InputControlType.LeftStickY);
-		InputControl gameX = device.GetControl(InputControlType.RightStickX);
-		InputControl gameY = device.GetControl(InputControlType.RightStickY);
+		InputControl leftX = device.GetControl(InputControlType.LeftStickX);
+		InputControl leftY = device.GetControl(InputControlType.LeftStickY);
+		InputControl rightX = device.GetControl(InputControlType.RightStickX);
+		InputControl rightY = device.GetControl(InputControlType.RightStickY);
 		
-		InputControl xControl = menuX;
-		InputControl yControl = menuY;
-		if (0 == menuX.Value && 0 == menuY.Value) {
-			xControl = gameX;
-			yControl = gameY;
+		InputControl xControl = leftX;
+		InputControl yControl = leftY;
+		if (0 == leftX.Value && 0 == leftY.Value) {
+			xControl = rightX;
+			yControl = rightY;
 		}
 		
 		x = xControl.Value;
