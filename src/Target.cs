@@ -99,9 +99,9 @@ public class Target : MonoBehaviour {
 
 		// Check to see if we're off screen
 		if (m_state == State.Holding || m_state == State.Running) {
-			Vector3 currentAstrPos = m_transform.position;
+			Vector3 currentPos = m_transform.position;
 			Vector3 bottomLeft = m_camera.ScreenToWorldPoint(new Vector3(0, m_minYOffset * Screen.height, 0));
-			if (currentAstrPos.y < bottomLeft.y - m_size) {
+			if (currentPos.y < bottomLeft.y - m_size) {
 				// A missed target takes one life; the asteroid's hit takes all of them.
 				m_lives.SubtractLife();
 				if (m_waveEnding) {
@@ -111,7 +111,7 @@ public class Target : MonoBehaviour {
 					ResetPos();
 				}
 				m_dyingSound.Play();
-				m_explosion.Fire(currentAstrPos);
+				m_explosion.Fire(currentPos);
 			}
 		}
 	}
