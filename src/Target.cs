@@ -121,7 +121,7 @@ public class Target : MonoBehaviour {
 			// The pull is proportional to the distance to the arm's end. Each axis is scaled by a
 			// random factor in [m_vacuumJiggle, 2-m_vacuumJiggle], which averages 1, so the pull
 			// wobbles without drifting.
-			Vector2 force = (Vector2)(m_vacuumEndT.position - transform.position);
+			Vector2 force = m_vacuumEndT.position - transform.position;
 			force *= m_vacuumMult;
 			force.x *= Random.Range(m_vacuumJiggle, 2-m_vacuumJiggle);
 			force.y *= Random.Range(m_vacuumJiggle, 2-m_vacuumJiggle);
