@@ -100,8 +100,7 @@ public class WaveController : MonoBehaviour {
 
 		// Slot i gets wave entry i, so the wave must not list more entries than the pool holds.
 		for (int i = 0; i < m_currentWave.m_asteroids.Length; i++) {
-			var info = m_currentWave.m_asteroids[i];
-			m_asteroids[i].Reset(info);
+			m_asteroids[i].Reset(m_currentWave.m_asteroids[i]);
 		}
 		// Unused pool slots are finished so that UpdateEnding does not wait on them.
 		for (int i = m_currentWave.m_asteroids.Length; i < m_asteroids.Length; i++) {
@@ -109,8 +108,7 @@ public class WaveController : MonoBehaviour {
 		}
 
 		for (int i = 0; i < m_currentWave.m_targets.Length; i++) {
-			var info = m_currentWave.m_targets[i];
-			m_targets[i].Reset(info);
+			m_targets[i].Reset(m_currentWave.m_targets[i]);
 		}
 		for (int i = m_currentWave.m_targets.Length; i < m_targets.Length; i++) {
 			m_targets[i].Finish();
