@@ -82,7 +82,7 @@ public class WaveController : MonoBehaviour {
 		int maxDifficulty = m_progressWaves[m_progress].m_maxDifficulty;
 		ArrayList possibleWaves = new ArrayList();
 		for (int i = 0; i < m_waves.Length; i++) {
-			float difficulty = m_waves[i].m_difficulty;
+			int difficulty = m_waves[i].m_difficulty;
 			// Both bounds are inclusive.
 			if (minDifficulty <= difficulty && difficulty <= maxDifficulty) {
 				possibleWaves.Add(m_waves[i]);
