@@ -26,7 +26,7 @@ public class GameTests {
 
 	//-----------------------------------------------Jobs-----------------------------------------//
 	[Fact]
-	public void J1_TheSplashLoadsTheGameAndGoesAfterItsWaitTime() {
+	public void TheSplashLoadsTheGameAndGoesAfterItsWaitTime() {
 		Engine.Clear();
 		Scenes.Register();
 		SplashScreen splash = Scenes.BuildSplash();
@@ -40,7 +40,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J2_AKeyStartsAGameWithTheFirstWave() {
+	public void AKeyStartsAGameWithTheFirstWave() {
 		StartGame();
 		Assert.Equal("Score: 0", m_game.m_score.m_text.text);
 		Assert.Equal("Lives: 3", m_game.m_lives.m_livesText.text);
@@ -50,7 +50,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J3_TheNextWaveWaitsForEveryoneToFinishAndExplode() {
+	public void TheNextWaveWaitsForEveryoneToFinishAndExplode() {
 		Set(0.3f, 0, 0.5f);
 		StartGame();
 		Run(2.2f);
@@ -64,7 +64,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J4_ArrowsPushTheShipThatStaysAboveTheBottomLine() {
+	public void ArrowsPushTheShipThatStaysAboveTheBottomLine() {
 		Run(2f, KeyCode.RightArrow, KeyCode.DownArrow);
 		Vector3 pos = m_game.m_ship.transform.position;
 		Vector2 velocity = m_game.m_ship.rigidbody2D.velocity;
@@ -76,7 +76,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J5_ATurnsTheTurretAndSpaceFiresAMissileThatEndsAfterItsLifeTime() {
+	public void ATurnsTheTurretAndSpaceFiresAMissileThatEndsAfterItsLifeTime() {
 		StartGame();
 		Run(0.2f, KeyCode.A);
 		Vector3 up = m_game.m_turret.transform.up;
@@ -93,7 +93,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J6_AMissileThatHitsAnAsteroidScoresAndExplodesWhereItHit() {
+	public void AMissileThatHitsAnAsteroidScoresAndExplodesWhereItHit() {
 		Set(0, 100);
 		StartGame();
 		Run(0.5f, KeyCode.Space);
@@ -114,7 +114,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J7_AnAsteroidSleepsFallsAndRespawnsButHittingTheShipEndsTheGame() {
+	public void AnAsteroidSleepsFallsAndRespawnsButHittingTheShipEndsTheGame() {
 		Set(0.5f, 100);
 		StartGame();
 		Asteroid asteroid = m_game.m_asteroids[0];
@@ -136,7 +136,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J8_JTurnsTheArmAndIKExtendItWithinItsSegmentsRange() {
+	public void JTurnsTheArmAndIKExtendItWithinItsSegmentsRange() {
 		StartGame();
 		Run(0.2f, KeyCode.J);
 		Assert.Equal(-Math.Sin(200 * Math.PI / 180), m_game.m_arm.transform.up.x, 3);
@@ -151,7 +151,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J9_ATargetHeldByTheArmForItsHoldTimeIsRescued() {
+	public void ATargetHeldByTheArmForItsHoldTimeIsRescued() {
 		Set(100, 0, 10, 10);
 		StartGame();
 		Run(0.1f);
@@ -169,7 +169,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J9_ATargetThatFallsOffScreenCostsOneLife() {
+	public void ATargetThatFallsOffScreenCostsOneLife() {
 		Set(100, 0);
 		StartGame();
 		Run(1.6f);
@@ -179,7 +179,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J10_GameOverShowsTheScoreAndAKeyThenRestarts() {
+	public void GameOverShowsTheScoreAndAKeyThenRestarts() {
 		StartGame();
 		HitTheShip();
 		Run(0.02f);
@@ -203,7 +203,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J11_EscapeQuitsAndQTurnsTheArmWithoutQuitting() {
+	public void EscapeQuitsAndQTurnsTheArmWithoutQuitting() {
 		StartGame();
 		Run(0.2f, KeyCode.Q);
 		Assert.False(Engine.quit);
